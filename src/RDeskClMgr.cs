@@ -16,6 +16,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
+using RDeskType;
 
 namespace RDesk
 {

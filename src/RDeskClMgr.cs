@@ -1557,7 +1557,7 @@ namespace RDesk
 						macAddress = macAddress.Replace("-", "");
 
 						WOLClass wol = new WOLClass();
-						wol.Connect(IPAddress.Broadcast, WOLPORT);
+						wol.Connect(IPAddress.Parse(RDesk.Properties.Settings.Default.WOLAddress), WOLPORT);
 						wol.SetBroadcastMode();
 
 						int offset = 0;
@@ -2215,6 +2215,8 @@ namespace RDesk
 			{
 				sKey = new Byte[24];
 				sIV = new Byte[8];
+				RDESK_STATIC_KEY.KEY.CopyTo(sKey, 0);
+				RDESK_STATIC_KEY.IV.CopyTo(sIV, 0);
 			}
 
 			// 自動更新確認用のタイマーを作る
@@ -2908,7 +2910,7 @@ namespace RDesk
 					nRet = 101;
 				} else if (cret == 102) {
 					nRet = 102;
-				} else if (nRet != 0) {
+				} else if (cret != 0) {
 					nRet = 3;
 				}
 			}

@@ -41,5 +41,14 @@ namespace RDesk.Properties {
                 this["Size"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("255.255.255.255")]
+        public string WOLAddress {
+            get {
+                return ((string)(this["WOLAddress"]));
+            }
+        }
     }
 }

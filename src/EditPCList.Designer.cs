@@ -45,7 +45,7 @@ namespace RDesk
             this.panel1.Controls.Add(this.button_Cancel);
             this.panel1.Controls.Add(this.button_OK);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panel1.Location = new System.Drawing.Point(0, 42);
+            this.panel1.Location = new System.Drawing.Point(0, 54);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(406, 38);
             this.panel1.TabIndex = 0;
@@ -96,7 +96,7 @@ namespace RDesk
             this.AcceptButton = this.button_OK;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(406, 80);
+            this.ClientSize = new System.Drawing.Size(406, 92);
             this.ControlBox = false;
             this.Controls.Add(this.textBox_Name);
             this.Controls.Add(this.label3);

@@ -45,7 +45,7 @@ namespace RDesk
             this.panel1.Controls.Add(this.button_Cancel);
             this.panel1.Controls.Add(this.button_OK);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panel1.Location = new System.Drawing.Point(0, 42);
+            this.panel1.Location = new System.Drawing.Point(0, 54);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(300, 38);
             this.panel1.TabIndex = 0;
@@ -98,7 +98,7 @@ namespace RDesk
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.button_Cancel;
-            this.ClientSize = new System.Drawing.Size(300, 80);
+            this.ClientSize = new System.Drawing.Size(300, 92);
             this.ControlBox = false;
             this.Controls.Add(this.textBox_Password);
             this.Controls.Add(this.label_Password);

@@ -43,7 +43,7 @@ namespace RDesk
             // 
             // ServerAuthOSDlg
             // 
-            this.ClientSize = new System.Drawing.Size(300, 105);
+            this.ClientSize = new System.Drawing.Size(300, 117);
             this.Controls.Add(this.textBox_User);
             this.Controls.Add(this.label_User);
             this.Name = "ServerAuthOSDlg";

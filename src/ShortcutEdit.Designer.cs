@@ -48,7 +48,7 @@ namespace RDesk
             this.panel1.Controls.Add(this.button_Cancel);
             this.panel1.Controls.Add(this.button_OK);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.panel1.Location = new System.Drawing.Point(0, 121);
+            this.panel1.Location = new System.Drawing.Point(0, 133);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(403, 39);
             this.panel1.TabIndex = 0;
@@ -89,7 +89,7 @@ namespace RDesk
             this.panel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.panel2.Location = new System.Drawing.Point(0, 0);
             this.panel2.Name = "panel2";
-            this.panel2.Size = new System.Drawing.Size(403, 121);
+            this.panel2.Size = new System.Drawing.Size(403, 133);
             this.panel2.TabIndex = 1;
             // 
             // label_Name
@@ -169,7 +169,7 @@ namespace RDesk
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.SlateGray;
-            this.ClientSize = new System.Drawing.Size(403, 160);
+            this.ClientSize = new System.Drawing.Size(403, 172);
             this.ControlBox = false;
             this.Controls.Add(this.panel2);
             this.Controls.Add(this.panel1);

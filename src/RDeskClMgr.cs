@@ -109,6 +109,7 @@ namespace RDesk
 		private Thread thEnable = null;
 		private Thread thNoentry = null;
 		private Thread thOnetime = null;
+		private object connListFileLock = new object();
 
 		[StructLayout(LayoutKind.Sequential)]
 		private struct ClientProcInfo
@@ -1287,7 +1288,7 @@ namespace RDesk
 
 						// 選択されている接続リストファイルの存在チェック
 						string xmlPath = "";
-						DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + comboBox_ConnList.Text + "'");
+						DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + comboBox_ConnList.Text.Replace("'", "''") + "'");
 						if (filDr.Length > 0)
 						{
 							xmlPath = filDr[0]["LISTPATH"] != null ? filDr[0]["LISTPATH"].ToString() : "";
@@ -1546,6 +1547,7 @@ namespace RDesk
 
 		private void button_WOL_Click(object sender, System.EventArgs e)
 		{
+			WOLClass wol = null;
 			try
 			{
 				if (listView_Result.SelectedItems.Count > 0)
@@ -1556,7 +1558,7 @@ namespace RDesk
 						macAddress = macAddress.Replace(":", "");
 						macAddress = macAddress.Replace("-", "");
 
-						WOLClass wol = new WOLClass();
+						wol = new WOLClass();
 						wol.Connect(IPAddress.Parse(RDesk.Properties.Settings.Default.WOLAddress), WOLPORT);
 						wol.SetBroadcastMode();
 
@@ -1599,6 +1601,14 @@ namespace RDesk
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				// MACアドレスが不正で送信前に例外となった場合もソケットを解放する
+				if (wol != null)
+				{
+					wol.Close();
+				}
 			}
 		}
 
@@ -1783,7 +1793,7 @@ namespace RDesk
 					{
 						string new_name = dlg.listName;
 
-						DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + name + "'");
+						DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + name.Replace("'", "''") + "'");
 						if (filDr.Length > 0)
 						{
 							// 内容を変更
@@ -1829,7 +1839,7 @@ namespace RDesk
 						// 対象の接続リスト登録情報を削除
 						foreach (ListViewItem lvi in listView_ConnList.SelectedItems)
 						{
-							DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + lvi.SubItems[0].Text + "'");
+							DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + lvi.SubItems[0].Text.Replace("'", "''") + "'");
 							if (filDr.Length > 0)
 							{
 								// ローカルにある接続リストファイルの削除を行う（ローカルにある接続リストで
@@ -1898,8 +1908,8 @@ namespace RDesk
 						string newName = listView_ConnList.Items[lvi.Index - 1].SubItems[0].Text;
 
 						// 検索結果のコレクションを抜き出す
-						DataRow[] drOrg = configData.Tables["CONN_LIST"].Select("NAME='" + orgName + "'");
-						DataRow[] drNew = configData.Tables["CONN_LIST"].Select("NAME='" + newName + "'");
+						DataRow[] drOrg = configData.Tables["CONN_LIST"].Select("NAME='" + orgName.Replace("'", "''") + "'");
+						DataRow[] drNew = configData.Tables["CONN_LIST"].Select("NAME='" + newName.Replace("'", "''") + "'");
 
 						if (drOrg.Length > 0 && drNew.Length > 0)
 						{
@@ -1966,8 +1976,8 @@ namespace RDesk
 						string newName = listView_ConnList.Items[lvi.Index + 1].SubItems[0].Text;
 
 						// 検索結果のコレクションを抜き出す
-						DataRow[] drOrg = configData.Tables["CONN_LIST"].Select("NAME='" + orgName + "'");
-						DataRow[] drNew = configData.Tables["CONN_LIST"].Select("NAME='" + newName + "'");
+						DataRow[] drOrg = configData.Tables["CONN_LIST"].Select("NAME='" + orgName.Replace("'", "''") + "'");
+						DataRow[] drNew = configData.Tables["CONN_LIST"].Select("NAME='" + newName.Replace("'", "''") + "'");
 
 						if (drOrg.Length > 0 && drNew.Length > 0)
 						{
@@ -2718,6 +2728,11 @@ namespace RDesk
 						}
 					}
 				}
+				else
+				{
+					// 登録済みのサーバー名は使用日時を更新する
+					drs[0]["TIME"] = DateTime.Now;
+				}
 			}
 			catch (Exception)
 			{
@@ -2858,7 +2873,7 @@ namespace RDesk
 				}
 			}
 
-			if (nRet >= 0 && certuser == null || certuser.Length <= 0)
+			if (nRet >= 0 && (certuser == null || certuser.Length <= 0))
 			{
 				nRet = 1;
 			}
@@ -2946,7 +2961,7 @@ namespace RDesk
 				MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			} else if (nRet == 102) {
 				MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet != 0) {
+			} else if (nRet > 0) {
 				MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
@@ -2984,7 +2999,7 @@ namespace RDesk
 				}
 			}
 
-			if (nRet >= 0 && certuser == null || certuser.Length <= 0)
+			if (nRet >= 0 && (certuser == null || certuser.Length <= 0))
 			{
 				nRet = 1;
 			}
@@ -3040,7 +3055,7 @@ namespace RDesk
 					nRet = 101;
 				} else if (cret == 102) {
 					nRet = 102;
-				} else if (nRet != 0) {
+				} else if (cret != 0) {
 					nRet = 3;
 				}
 			}
@@ -3075,7 +3090,7 @@ namespace RDesk
 				MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			} else if (nRet == 102) {
 				MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet != 0) {
+			} else if (nRet > 0) {
 				MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
@@ -3088,7 +3103,7 @@ namespace RDesk
 			try
 			{
 				// サーバーのアドレスをIPアドレスに解決する
-				IPAddress ipAddr = Dns.GetHostAddresses(server)[0];
+				IPAddress ipAddr = Array.Find(Dns.GetHostAddresses(server), a => a.AddressFamily == AddressFamily.InterNetwork);
 				// IPエンドポイントを作成
 				IPEndPoint endPoint = new IPEndPoint(ipAddr, port);
 
@@ -3103,6 +3118,10 @@ namespace RDesk
 			}
 			catch (Exception)
 			{
+				if (socket != null)
+				{
+					socket.Close();
+				}
 				socket = null;
 			}
 
@@ -3227,8 +3246,10 @@ namespace RDesk
 					{
 						if (userBytes != null && userBytes.Length > 0)
 						{
+							GCHandle hUserLength = GCHandle.Alloc(userLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(userLength, 0);
 							Marshal.WriteInt32(pData, userBytes.Length);
+							hUserLength.Free();
 						}
 					}
 					catch
@@ -3259,8 +3280,10 @@ namespace RDesk
 					{
 						if (passBytes != null && passBytes.Length > 0)
 						{
+							GCHandle hPassLength = GCHandle.Alloc(passLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(passLength, 0);
 							Marshal.WriteInt32(pData, passBytes.Length);
+							hPassLength.Free();
 						}
 					}
 					catch
@@ -3287,8 +3310,10 @@ namespace RDesk
 					{
 						if (msgBytes != null && msgBytes.Length > 0)
 						{
+							GCHandle hMsgLength = GCHandle.Alloc(msgLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(msgLength, 0);
 							Marshal.WriteInt32(pData, msgBytes.Length);
+							hMsgLength.Free();
 						}
 					}
 					catch
@@ -3373,8 +3398,10 @@ namespace RDesk
 					{
 						try
 						{
+							GCHandle hAuthResult = GCHandle.Alloc(authResult, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(authResult, 0);
 							Int32 intAuthResult = Marshal.ReadInt32(pData);
+							hAuthResult.Free();
 							if (intAuthResult == 99)
 							{
 								nRet = 99;
@@ -3525,8 +3552,10 @@ namespace RDesk
 					{
 						if (userBytes != null && userBytes.Length > 0)
 						{
+							GCHandle hUserLength = GCHandle.Alloc(userLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(userLength, 0);
 							Marshal.WriteInt32(pData, userBytes.Length);
+							hUserLength.Free();
 						}
 					}
 					catch
@@ -3554,8 +3583,10 @@ namespace RDesk
 					{
 						if (passBytes != null && passBytes.Length > 0)
 						{
+							GCHandle hPassLength = GCHandle.Alloc(passLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(passLength, 0);
 							Marshal.WriteInt32(pData, passBytes.Length);
+							hPassLength.Free();
 						}
 					}
 					catch
@@ -3582,8 +3613,10 @@ namespace RDesk
 					{
 						if (msgBytes != null && msgBytes.Length > 0)
 						{
+							GCHandle hMsgLength = GCHandle.Alloc(msgLength, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(msgLength, 0);
 							Marshal.WriteInt32(pData, msgBytes.Length);
+							hMsgLength.Free();
 						}
 					}
 					catch
@@ -3668,8 +3701,10 @@ namespace RDesk
 					{
 						try
 						{
+							GCHandle hAuthResult = GCHandle.Alloc(authResult, GCHandleType.Pinned);
 							IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(authResult, 0);
 							Int32 intAuthResult = Marshal.ReadInt32(pData);
+							hAuthResult.Free();
 							if (intAuthResult == 99)
 							{
 								nRet = 99;
@@ -3912,8 +3947,10 @@ namespace RDesk
 
 				int cmdSize = Marshal.SizeOf(typeof(RDESK_NET_REQUEST));
 				byte[] cmdBuff = new Byte[cmdSize];
+				GCHandle hCmdBuff = GCHandle.Alloc(cmdBuff, GCHandleType.Pinned);
 				IntPtr pCmdBuff = Marshal.UnsafeAddrOfPinnedArrayElement(cmdBuff, 0);
 				Marshal.StructureToPtr(request, pCmdBuff, false);
+				hCmdBuff.Free();
 
 				// ヘッダの送信
 				int size;
@@ -3992,8 +4029,10 @@ namespace RDesk
 					// レスポンスの取り出し
 					if (recvCount > 0)
 					{
+						GCHandle hResBuff = GCHandle.Alloc(resBuff, GCHandleType.Pinned);
 						IntPtr pResBuff = Marshal.UnsafeAddrOfPinnedArrayElement(resBuff, 0);
 						response = (RDESK_NET_RESPONSE)Marshal.PtrToStructure(pResBuff, typeof(RDESK_NET_RESPONSE));
+						hResBuff.Free();
 					}
 				}
 				catch
@@ -4157,6 +4196,7 @@ namespace RDesk
 			int connectPort = -1;
 			string connectUserName = null;
 			DateTime connectStartDateTime = DateTime.MaxValue;
+			GCHandle hRecvBuff = new GCHandle();
 
 			try
 			{
@@ -4189,6 +4229,8 @@ namespace RDesk
 				// サーバー情報の取得
 				if (nRet == 0)
 				{
+					// 読み取り中にGCで移動しないよう受信バッファを固定する
+					hRecvBuff = GCHandle.Alloc(recvBuff, GCHandleType.Pinned);
 					Int32 byteOffset = 0;
 					IntPtr pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
 
@@ -4282,6 +4324,13 @@ namespace RDesk
 			catch
 			{
 				nRet = 4;
+			}
+			finally
+			{
+				if (hRecvBuff.IsAllocated)
+				{
+					hRecvBuff.Free();
+				}
 			}
 
 			if (nRet == 0)
@@ -4389,7 +4438,7 @@ namespace RDesk
 				{
 					// 選択されている接続リストファイルの存在チェック
 					string xmlPath = "";
-					DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + SelectedConnListName + "'");
+					DataRow[] filDr = configData.Tables["CONN_LIST"].Select("NAME='" + SelectedConnListName.Replace("'", "''") + "'");
 					if (filDr.Length > 0)
 					{
 						xmlPath = filDr[0]["LISTPATH"] != null ? filDr[0]["LISTPATH"].ToString() : "";
@@ -4397,56 +4446,59 @@ namespace RDesk
 
 					if (xmlPath.Length > 0)
 					{
-						// 元データを取り出し
-						try
+						// 元データを取り出し（複数のスレッドから同じファイルを更新するため排他する）
+						lock (connListFileLock)
 						{
-							DataSet dsSrc = new DataSet();
-							bool updateXml = false;
-
-							// XMLデータの取り出し
-							dsSrc.ReadXml(xmlPath, XmlReadMode.ReadSchema);
-
-							// 対象クライアントを条件で取り出し、MAC情報を更新する
-							// 指定されているサーバー名が端末名と一致するか
-							DataRow[] srDr = dsSrc.Tables["SERVERS"].Select("PC='" + serverName + "'");
-							if (srDr != null && srDr.Length > 0)
+							try
 							{
-								srDr[0]["MAC"] = ssi.MACAddress;
-								if (ipAddress != null && ipAddress.Length > 0)
-								{
-									srDr[0]["IP"] = ipAddress;
-								}
-								updateXml = true;
-							}
-							else
-							{
-								// 指定されている端末名がIPアドレスと指定されている場合のケアも行う
-								if (ipAddress != null && ipAddress.Length > 0)
-								{
-									serverName = ipAddress;
-								}
+								DataSet dsSrc = new DataSet();
+								bool updateXml = false;
 
-								DataRow[] ssDr = dsSrc.Tables["SERVERS"].Select("IP='" + serverName + "'");
-								if (ssDr != null && ssDr.Length > 0)
+								// XMLデータの取り出し
+								dsSrc.ReadXml(xmlPath, XmlReadMode.ReadSchema);
+
+								// 対象クライアントを条件で取り出し、MAC情報を更新する
+								// 指定されているサーバー名が端末名と一致するか
+								DataRow[] srDr = dsSrc.Tables["SERVERS"].Select("PC='" + serverName + "'");
+								if (srDr != null && srDr.Length > 0)
 								{
-									ssDr[0]["MAC"] = ssi.MACAddress;
+									srDr[0]["MAC"] = ssi.MACAddress;
 									if (ipAddress != null && ipAddress.Length > 0)
 									{
-										ssDr[0]["IP"] = ipAddress;
+										srDr[0]["IP"] = ipAddress;
 									}
 									updateXml = true;
 								}
-							}
+								else
+								{
+									// 指定されている端末名がIPアドレスと指定されている場合のケアも行う
+									if (ipAddress != null && ipAddress.Length > 0)
+									{
+										serverName = ipAddress;
+									}
 
-							// 指定されているサーバーの情報を更新した場合は、XMLファイルへ出力
-							if (updateXml)
-							{
-								dsSrc.AcceptChanges();
-								dsSrc.WriteXml(xmlPath, XmlWriteMode.WriteSchema);
+									DataRow[] ssDr = dsSrc.Tables["SERVERS"].Select("IP='" + serverName + "'");
+									if (ssDr != null && ssDr.Length > 0)
+									{
+										ssDr[0]["MAC"] = ssi.MACAddress;
+										if (ipAddress != null && ipAddress.Length > 0)
+										{
+											ssDr[0]["IP"] = ipAddress;
+										}
+										updateXml = true;
+									}
+								}
+
+								// 指定されているサーバーの情報を更新した場合は、XMLファイルへ出力
+								if (updateXml)
+								{
+									dsSrc.AcceptChanges();
+									dsSrc.WriteXml(xmlPath, XmlWriteMode.WriteSchema);
+								}
 							}
-						}
-						catch (Exception)
-						{
+							catch (Exception)
+							{
+							}
 						}
 					}
 				}
@@ -4477,7 +4529,7 @@ namespace RDesk
 					// サーバーのアドレスをIPアドレスに解決する
 					if (serverName != null && serverName.Length > 0)
 					{
-						IPAddress ipAddr = Dns.GetHostAddresses(serverName)[0];
+						IPAddress ipAddr = Array.Find(Dns.GetHostAddresses(serverName), a => a.AddressFamily == AddressFamily.InterNetwork);
 						retStr = serverName;
 						gotIP = ipAddr.ToString();
 					}
@@ -4615,7 +4667,7 @@ namespace RDesk
 						try
 						{
 							int fpsWk = Convert.ToInt32(textBox_MaxFPS.Text);
-							if (fpsWk == 0)
+							if (fpsWk <= 0)
 							{
 								nRet = 2;
 							}
@@ -4652,7 +4704,7 @@ namespace RDesk
 						try
 						{
 							int portWk = Convert.ToInt32(textBox_ConnectPort.Text);
-							if (portWk == 0 || portWk > 65535)
+							if (portWk <= 0 || portWk > 65535)
 							{
 								nRet = 4;
 							}

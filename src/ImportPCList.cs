@@ -609,8 +609,8 @@ namespace RDesk
             else
             {
                 // 例外が発生したら、もし出力リストがでてきていたらもう反映できないから
-                // リストを削除する
-                if (File.Exists(xmlFile))
+                // リストを削除する（5と10のxmlFileは登録済みの既存リストなので削除しない）
+                if (result != 5 && result != 10 && File.Exists(xmlFile))
                 {
                     try 
                     {

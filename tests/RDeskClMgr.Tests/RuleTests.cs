@@ -50,6 +50,18 @@ namespace RDesk.Tests
 			app.Import("Sub", App.Dir + "sub/a.csv");
 			Assert.EndsWith("CL_a001.xml", (string)App.Read("RDeskClient.xml").Tables["CONN_LIST"].Select("NAME='Sub'")[0]["LISTPATH"]);
 			Assert.True(File.Exists(App.Dir + "CL_a001.xml"));
+
+			// No free CL_a*.xml name is left: the import fails and the registered CL_a.xml stays.
+			for (int i = 2; i < 1000; i++)
+			{
+				File.WriteAllText(App.Dir + String.Format("CL_a{0:000}.xml", i), "");
+			}
+			Directory.CreateDirectory(App.Dir + "sub2");
+			File.Copy(used, App.Dir + "sub2/a.csv", true);
+			Ui.Messages.Clear();
+			app.Import("Third", App.Dir + "sub2/a.csv");
+			Assert.Equal(new[] { "CSVファイルの読み取りでエラーが発生しました" }, Ui.Messages);
+			Assert.Equal("PC01", App.Read("CL_a.xml").Tables["SERVERS"].Select().Single()["PC"]);
 		}
 
 		[Fact]

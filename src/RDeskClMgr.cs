@@ -1530,14 +1530,14 @@ namespace RDesk
 				}
 				else if (ssi.Version == null || ssi.Version.Length == 0)
 				{
-					MessageBox.Show("サーバーからの応答がありません", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					this.Invoke(new MethodInvoker(delegate { MessageBox.Show("サーバーからの応答がありません", windowTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand); }));
 				}
 				else if (ssi.Connect != 0)
 				{
-					MessageBox.Show("サーバーに別ユーザーが接続中です\r\n\r\nIPアドレス : " + ssi.ConnectIP + "\r\nユーザー : " + ssi.ConnectUser,
+					this.Invoke(new MethodInvoker(delegate { MessageBox.Show("サーバーに別ユーザーが接続中です\r\n\r\nIPアドレス : " + ssi.ConnectIP + "\r\nユーザー : " + ssi.ConnectUser,
 						windowTitle,
 						MessageBoxButtons.OK,
-						MessageBoxIcon.Hand);
+						MessageBoxIcon.Hand); }));
 				}
 			}
 			catch (Exception)
@@ -2863,7 +2863,7 @@ namespace RDesk
 					certpass = tmpCert.certpass;
 				} else {
 					ServerAuthDlg dlg = new ServerAuthDlg();
-					if (dlg.ShowDialog() == DialogResult.OK)
+					if ((DialogResult)this.Invoke(new Func<DialogResult>(dlg.ShowDialog)) == DialogResult.OK)
 					{
 						certuser = Environment.UserDomainName + "\\" + Environment.UserName;
 						certpass = dlg.password;
@@ -2944,26 +2944,29 @@ namespace RDesk
 			}
 			socket = null;
 
-			// エラーメッセージ
-			if (nRet == 99)
+			// エラーメッセージ（メッセージは画面のスレッドで表示する）
+			this.Invoke(new MethodInvoker(delegate
 			{
-				if (certset.Contains(server))
+				if (nRet == 99)
 				{
-					CERT_INFO tmpCert = (CERT_INFO)certset[server];
-					certset.Remove(server);
-					MessageBox.Show("パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				} else {
-					MessageBox.Show("パスワードが不正です。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					if (certset.Contains(server))
+					{
+						CERT_INFO tmpCert = (CERT_INFO)certset[server];
+						certset.Remove(server);
+						MessageBox.Show("パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					} else {
+						MessageBox.Show("パスワードが不正です。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
+				} else if (nRet == 100) {
+					MessageBox.Show("ログオンユーザーに接続を拒否されました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet == 101) {
+					MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet == 102) {
+					MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet > 0) {
+					MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
-			} else if (nRet == 100) {
-				MessageBox.Show("ログオンユーザーに接続を拒否されました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet == 101) {
-				MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet == 102) {
-				MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet > 0) {
-				MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			}
+			}));
 
 			return nRet;
 		}
@@ -2987,7 +2990,7 @@ namespace RDesk
 				else
 				{
 					ServerAuthOSDlg dlg = new ServerAuthOSDlg();
-					if (dlg.ShowDialog() == DialogResult.OK)
+					if ((DialogResult)this.Invoke(new Func<DialogResult>(dlg.ShowDialog)) == DialogResult.OK)
 					{
 						certuser = dlg.userName;
 						certpass = dlg.password;
@@ -3073,26 +3076,29 @@ namespace RDesk
 			}
 			socket = null;
 
-			// エラーメッセージ
-			if (nRet == 99)
+			// エラーメッセージ（メッセージは画面のスレッドで表示する）
+			this.Invoke(new MethodInvoker(delegate
 			{
-				if (certset.Contains(server))
+				if (nRet == 99)
 				{
-					CERT_INFO tmpCert = (CERT_INFO)certset[server];
-					certset.Remove(server);
-					MessageBox.Show("ユーザー/パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				} else {
-					MessageBox.Show("ユーザー/パスワードが不正です。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					if (certset.Contains(server))
+					{
+						CERT_INFO tmpCert = (CERT_INFO)certset[server];
+						certset.Remove(server);
+						MessageBox.Show("ユーザー/パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					} else {
+						MessageBox.Show("ユーザー/パスワードが不正です。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
+				} else if (nRet == 100) {
+					MessageBox.Show("ログオンユーザーに接続を拒否されました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet == 101) {
+					MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet == 102) {
+					MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				} else if (nRet > 0) {
+					MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
-			} else if (nRet == 100) {
-				MessageBox.Show("ログオンユーザーに接続を拒否されました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet == 101) {
-				MessageBox.Show("ログオンユーザーが接続確認に応答しないためタイムアウトが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet == 102) {
-				MessageBox.Show("ユーザーがログオンしていないため、接続確認が行えませんでした。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			} else if (nRet > 0) {
-				MessageBox.Show("認証中にエラーが発生しました。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Error);
-			}
+			}));
 
 			return nRet;
 		}

@@ -184,12 +184,14 @@ namespace RDesk.Tests
 		{
 			Server server = Serve("127.0.0.41", "--password", "secret", "--user", "taro");
 			App app = Start();
-			Connect(app, "127.0.0.41", Password("secret"));
+			bool onWindowThread = false;
+			Connect(app, "127.0.0.41", f => { onWindowThread = !app.Form.InvokeRequired; Password("secret")(f); });
 
 			Assert.Matches("^127\\.0\\.0\\.41 /C:\".*RDeskClient\\.xml\" /K:[0-9a-f]{64} /MGR /Supervisor$", app.Viewers()[0].StartInfo.Arguments);
 			Assert.Equal("127.0.0.41", app.Get<ComboBox>("comboBox_ConnectPC").Items[0]);
 			Assert.Equal("127.0.0.41", App.Read("RDeskClient.xml").Tables["CMB_SERVER"].Select().Single()["NAME"]);
 			Assert.Empty(Ui.Messages);
+			Assert.True(onWindowThread);	// the password dialog runs on the main window's thread
 		}
 
 		[Fact]

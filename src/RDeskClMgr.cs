@@ -4421,7 +4421,7 @@ namespace RDesk
 						}
 
 						object obj = opt;
-						InvokeFuncDelegate d = new InvokeFuncDelegate(InvokeFunc1);
+						InvokeFuncDelegate d = new InvokeFuncDelegate(DisplayServerStatus);
 						this.Invoke(d, new object[] { obj });
 					}
 				}
@@ -4967,7 +4967,7 @@ namespace RDesk
 			return nRet;
 		}
 
-		private void InvokeFunc1(object arg)
+		private void DisplayServerStatus(object arg)
 		{
 			Version appVersion = null;
 

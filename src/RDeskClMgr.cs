@@ -2168,7 +2168,7 @@ namespace RDesk
 					SetConnectionList(false);
 
 					// 接続PCの履歴設定初期化
-					SetConnecServerList();
+					SetConnectServerList();
 					listView_Result.ListViewItemSorter = resultSorter;
 
 					// 設定編集系の初期化
@@ -2673,7 +2673,7 @@ namespace RDesk
 			return nRet;
 		}
 
-		private int SetConnecServerList()
+		private int SetConnectServerList()
 		{
 			int nRet = 0;
 
@@ -2743,7 +2743,7 @@ namespace RDesk
 			SaveConfigFile();
 
 			// コンボボックスを更新
-			SetConnecServerList();
+			SetConnectServerList();
 
 			return nRet;
 		}

@@ -104,7 +104,7 @@ namespace RDesk
 		string lastServerName = "";
 		string lastIPAddress = "";
 		private ListViewItemComparer resultSorter = new ListViewItemComparer();
-		private bool[] connListSortDir = new bool[MAX_SERVERNAMES];
+		private bool[] resultSortDir = new bool[MAX_SERVERNAMES];
 		private Thread thDisable = null;
 		private Thread thEnable = null;
 		private Thread thNoentry = null;
@@ -1642,11 +1642,11 @@ namespace RDesk
 				// クリックされた列でソートする
 				if (e.Column < MAX_SERVERNAMES)
 				{
-					this.connListSortDir[e.Column] = !this.connListSortDir[e.Column];
+					this.resultSortDir[e.Column] = !this.resultSortDir[e.Column];
 
 					resultSorter.colType = 0;
 					resultSorter.colNumber = e.Column;
-					resultSorter.sortDir = this.connListSortDir[e.Column];
+					resultSorter.sortDir = this.resultSortDir[e.Column];
 
 					listView_Result.Sort();
 				}

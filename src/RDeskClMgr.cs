@@ -2547,7 +2547,7 @@ namespace RDesk
 													}
 													if (readline.Length > 0)
 													{
-														cols = (readline).Split(new string[]{ separator }, System.StringSplitOptions.None);
+														cols = readline.Split(new string[]{ separator }, System.StringSplitOptions.None);
 														if(cols.Length != 6) {
 															step = 5;
 															break;
@@ -2951,7 +2951,6 @@ namespace RDesk
 				{
 					if (certset.Contains(server))
 					{
-						CERT_INFO tmpCert = (CERT_INFO)certset[server];
 						certset.Remove(server);
 						MessageBox.Show("パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					} else {
@@ -3083,7 +3082,6 @@ namespace RDesk
 				{
 					if (certset.Contains(server))
 					{
-						CERT_INFO tmpCert = (CERT_INFO)certset[server];
 						certset.Remove(server);
 						MessageBox.Show("ユーザー/パスワードが不正です。\n認証キャッシュ情報を削除しましたので再度接続を行ってください。", "接続認証", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					} else {
@@ -3166,10 +3164,10 @@ namespace RDesk
 					try
 					{
 						requestBuffer = new byte[4 + keyBuffer.Length];
-						requestBuffer[0] = (Byte)0;
-						requestBuffer[1] = (Byte)0;
-						requestBuffer[2] = (Byte)0;
-						requestBuffer[3] = (Byte)0;
+						requestBuffer[0] = 0;
+						requestBuffer[1] = 0;
+						requestBuffer[2] = 0;
+						requestBuffer[3] = 0;
 						Array.Copy(keyBuffer, 0, requestBuffer, 4, keyBuffer.Length);
 					}
 					catch
@@ -3472,10 +3470,10 @@ namespace RDesk
 					try
 					{
 						requestBuffer = new byte[4 + keyBuffer.Length];
-						requestBuffer[0] = (Byte)0;
-						requestBuffer[1] = (Byte)0;
-						requestBuffer[2] = (Byte)0;
-						requestBuffer[3] = (Byte)0;
+						requestBuffer[0] = 0;
+						requestBuffer[1] = 0;
+						requestBuffer[2] = 0;
+						requestBuffer[3] = 0;
 						Array.Copy(keyBuffer, 0, requestBuffer, 4, keyBuffer.Length);
 					}
 					catch
@@ -4250,8 +4248,8 @@ namespace RDesk
 					}
 
 					// ログオンユーザー
-					IntPtr pRecvBuff2 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-					intByteSize = Marshal.ReadInt32(pRecvBuff2);
+					pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+					intByteSize = Marshal.ReadInt32(pRecvBuff);
 					byteOffset += 4;
 					if (intByteSize > 0)
 					{
@@ -4260,8 +4258,8 @@ namespace RDesk
 					}
 
 					// MACアドレス
-					IntPtr pRecvBuff3 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-					intByteSize = Marshal.ReadInt32(pRecvBuff3);
+					pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+					intByteSize = Marshal.ReadInt32(pRecvBuff);
 					byteOffset += 4;
 					if (intByteSize > 0)
 					{
@@ -4270,15 +4268,15 @@ namespace RDesk
 					}
 
 					// 他ユーザー接続の有無
-					IntPtr pRecvBuff4 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-					connect = Marshal.ReadInt32(pRecvBuff4);
+					pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+					connect = Marshal.ReadInt32(pRecvBuff);
 					byteOffset += 4;
 
 					if (connect == 1)
 					{
 						// 接続元のアドレス
-						IntPtr pRecvBuff5 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						intByteSize = Marshal.ReadInt32(pRecvBuff5);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						intByteSize = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
 						if (intByteSize > 0)
 						{
@@ -4287,13 +4285,13 @@ namespace RDesk
 						}
 
 						// 接続元のポート番号
-						IntPtr pRecvBuff6 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						connectPort = Marshal.ReadInt32(pRecvBuff6);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						connectPort = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
 
 						// 接続元のログオンユーザー
-						IntPtr pRecvBuff7 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						intByteSize = Marshal.ReadInt32(pRecvBuff7);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						intByteSize = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
 						if (intByteSize > 0)
 						{
@@ -4302,23 +4300,23 @@ namespace RDesk
 						}
 
 						// 接続開始日時
-						IntPtr pRecvBuff81 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_year = Marshal.ReadInt32(pRecvBuff81);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_year = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
-						IntPtr pRecvBuff82 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_mon = Marshal.ReadInt32(pRecvBuff82);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_mon = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
-						IntPtr pRecvBuff83 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_mday = Marshal.ReadInt32(pRecvBuff83);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_mday = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
-						IntPtr pRecvBuff84 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_hour = Marshal.ReadInt32(pRecvBuff84);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_hour = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
-						IntPtr pRecvBuff85 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_min = Marshal.ReadInt32(pRecvBuff85);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_min = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
-						IntPtr pRecvBuff86 = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
-						Int32 tm_sec = Marshal.ReadInt32(pRecvBuff86);
+						pRecvBuff = Marshal.UnsafeAddrOfPinnedArrayElement(recvBuff, byteOffset);
+						Int32 tm_sec = Marshal.ReadInt32(pRecvBuff);
 						byteOffset += 4;
 						if (tm_year > 0)
 						{
@@ -4420,9 +4418,8 @@ namespace RDesk
 							}
 						}
 
-						object obj = opt;
 						InvokeFuncDelegate d = new InvokeFuncDelegate(DisplayServerStatus);
-						this.Invoke(d, new object[] { obj });
+						this.Invoke(d, new object[] { opt });
 					}
 				}
 			}

@@ -2818,7 +2818,7 @@ namespace RDesk
 
 					Process proc = new Process();
 					proc.StartInfo.FileName = modulePath + CLIENTFILENAME;
-					string arguments = serverName + " /C:\"" + modulePath + "RDeskClient.xml\" /K:" + dKeyHex + " /MGR";
+					string arguments = serverName + " /C:\"" + modulePath + CONFIGFILENAME + "\" /K:" + dKeyHex + " /MGR";
 					if (supervisorMode)
 					{
 						arguments = arguments + " /Supervisor";

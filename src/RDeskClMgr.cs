@@ -1397,7 +1397,7 @@ namespace RDesk
 					lastServerName = "";
 					lastIPAddress = "";
 
-					// 名前暹択
+					// 名前選択
 					if (listView_Result.SelectedItems[0].SubItems[1].Text != null &&
 						listView_Result.SelectedItems[0].SubItems[1].Text.Length > 0)
 					{
@@ -1406,7 +1406,7 @@ namespace RDesk
 						lastServerName = listView_Result.SelectedItems[0].SubItems[1].Text;
 					}
 
-					// IP暹択
+					// IP選択
 					if (listView_Result.SelectedItems[0].SubItems[2].Text != null &&
 						listView_Result.SelectedItems[0].SubItems[2].Text.Length > 0)
 					{
@@ -1460,13 +1460,13 @@ namespace RDesk
 					if (listView_Result.SelectedItems[0].SubItems[1].Text != null &&
 						listView_Result.SelectedItems[0].SubItems[1].Text.Length > 0)
 					{
-						// 名前暹択
+						// 名前選択
 						connName = listView_Result.SelectedItems[0].SubItems[1].Text;
 					}
 					else if (listView_Result.SelectedItems[0].SubItems[2].Text != null &&
 						listView_Result.SelectedItems[0].SubItems[2].Text.Length > 0)
 					{
-						// IP暹択
+						// IP選択
 						connName = listView_Result.SelectedItems[0].SubItems[2].Text;
 					}
 					if (connName.Length > 0)

@@ -1317,14 +1317,14 @@ namespace RDesk
 									{
 										foreach (DataRow dr in dsResult.Tables["SERVERS"].Rows)
 										{
-											string psName = dr["PC"] != null ? dr["PC"].ToString() : "";
+											string pcName = dr["PC"] != null ? dr["PC"].ToString() : "";
 											string ipAddress = dr["IP"] != null ? dr["IP"].ToString() : "";
 											string macAddress = dr["MAC"] != null ? dr["MAC"].ToString() : "";
 											string department = dr["DEPARTMENT"] != null ? dr["DEPARTMENT"].ToString() : "";
 											string user = dr["USER"] != null ? dr["USER"].ToString() : "";
 											string account = dr["ACCOUNT"] != null ? dr["ACCOUNT"].ToString() : "";
 
-											ListViewItem dispItem = new ListViewItem(new string[10]{ "", psName, ipAddress, macAddress, "", department, user, account, "", ""});
+											ListViewItem dispItem = new ListViewItem(new string[10]{ "", pcName, ipAddress, macAddress, "", department, user, account, "", ""});
 											ListViewItem lvitem = listView_Result.Items.Add(dispItem);
 											lvitem.ImageIndex = 0;
 											lvitem.StateImageIndex = 0;

@@ -1925,12 +1925,12 @@ namespace RDesk
 							SaveConfigFile();
 
 							// ListView選択行の移動
-							string orgName2 = listView_ConnList.Items[lvi.Index].SubItems[1].Text;
-							string newName2 = listView_ConnList.Items[lvi.Index - 1].SubItems[1].Text;
+							string orgFile = listView_ConnList.Items[lvi.Index].SubItems[1].Text;
+							string newFile = listView_ConnList.Items[lvi.Index - 1].SubItems[1].Text;
 							listView_ConnList.Items[lvi.Index].SubItems[0].Text = newName;
-							listView_ConnList.Items[lvi.Index].SubItems[1].Text = newName2;
+							listView_ConnList.Items[lvi.Index].SubItems[1].Text = newFile;
 							listView_ConnList.Items[lvi.Index - 1].SubItems[0].Text = orgName;
-							listView_ConnList.Items[lvi.Index - 1].SubItems[1].Text = orgName2;
+							listView_ConnList.Items[lvi.Index - 1].SubItems[1].Text = orgFile;
 							listView_ConnList.SelectedItems.Clear();
 							listView_ConnList.Items[lvi.Index - 1].Selected = true;
 							listView_ConnList.Select();
@@ -1993,12 +1993,12 @@ namespace RDesk
 							SaveConfigFile();
 
 							// ListView選択行の移動
-							string orgName2 = listView_ConnList.Items[lvi.Index].SubItems[1].Text;
-							string newName2 = listView_ConnList.Items[lvi.Index + 1].SubItems[1].Text;
+							string orgFile = listView_ConnList.Items[lvi.Index].SubItems[1].Text;
+							string newFile = listView_ConnList.Items[lvi.Index + 1].SubItems[1].Text;
 							listView_ConnList.Items[lvi.Index].SubItems[0].Text = newName;
-							listView_ConnList.Items[lvi.Index].SubItems[1].Text = newName2;
+							listView_ConnList.Items[lvi.Index].SubItems[1].Text = newFile;
 							listView_ConnList.Items[lvi.Index + 1].SubItems[0].Text = orgName;
-							listView_ConnList.Items[lvi.Index + 1].SubItems[1].Text = orgName2;
+							listView_ConnList.Items[lvi.Index + 1].SubItems[1].Text = orgFile;
 							listView_ConnList.SelectedItems.Clear();
 							listView_ConnList.Items[lvi.Index + 1].Selected = true;
 							listView_ConnList.Select();
